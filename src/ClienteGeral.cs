@@ -1,4 +1,4 @@
-using QuabeLor;
+using MicroIO;
 
 namespace SAFT
 {
@@ -59,7 +59,7 @@ namespace SAFT
             set { private_Localidade = value; }
         }
         /// <summary>
-        /// Truncated to 4 characters by GetConsumerID before it is stored here.
+        /// Truncated to 8 characters, the length of "1000-005", by GetConsumerID before it is stored here.
         /// </summary>
         string private_CodigoPostal;
         public string CodigoPostal

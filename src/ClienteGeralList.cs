@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using QuabeLor;
-using QuabeLor.Utils;
+using MicroIO;
+using MicroIO.Utils;
 
 namespace SAFT
 {
@@ -19,7 +19,7 @@ namespace SAFT
             if (Localidade.Length > 49) Localidade = Localidade.Substring(0, 49);
             // Localidade and these two fields must not be null, because .Length would throw.
             if (CodigoPostalExtencao.Length > 4) CodigoPostalExtencao = CodigoPostalExtencao.Substring(0, 4);
-            if (CodigoPostal.Length > 4) CodigoPostal = CodigoPostal.Substring(0, 4);
+            if (CodigoPostal.Length > 8) CodigoPostal = CodigoPostal.Substring(0, 8);
             
             // The check runs before the lookup, so invalid NIFs collapse onto the first entry
             // stored under the generic number.

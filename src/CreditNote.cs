@@ -1,6 +1,3 @@
-using MicroIO.Enterprise;
-using MicroIO.db;
-
 namespace SAFT
 {
     /// <summary>

@@ -10,7 +10,6 @@ using MicroIO.Business.Taxes.IVA;
 using MicroIO.Business.Produtos;
 using MicroIO.Sige3.Business;
 using System.Xml.Serialization;
-using MicroIO.Business.Products;
 
 namespace SAFT
 {

@@ -6,7 +6,6 @@ using MicroIO.Business.Documentos;
 using MicroIO.Business.Taxes.IVA;
 using MicroIO.Business.Produtos;
 using MicroIO.Sige3.Business;
-using MicroIO.Business.Products;
 
 namespace SAFT
 {
@@ -107,7 +106,7 @@ namespace SAFT
             if (valorACredito != 0) _CreditAmount = SAFT.Format(valorACredito);
             // When both sides are zero, the line still carries a credit of zero, so it never has
             // neither amount.
-            if (valorADebito == 0 && valorACredito == 0) _CreditAmount = SAFT.Format(0);
+            if (valorADebito == 0 && valorACredito == 0) _CreditAmount = SAFT.Format(0m);
 
             _UnitOfMeasure = "Unidades";
 
@@ -162,7 +161,7 @@ namespace SAFT
                 switch (dl.Documento.TipoDocumento.Tipo)
                 {
                     case TiposDocumento.FaturaRecibo: 
-                    case TiposDocumento.NotaCredito: return dl.Preco1ComIva - dl.TotalRetencao;
+                    case TiposDocumento.NotaCrédito: return dl.Preco1ComIva - dl.TotalRetencao;
                     default: return 0;
                 }
             }
@@ -196,9 +195,9 @@ namespace SAFT
             switch (dl.Documento.TipoDocumento.Tipo)
             {
                 case TiposDocumento.Fatura:
-                case TiposDocumento.Dinheiro:
+                case TiposDocumento.VendaADinheiro:
                 case TiposDocumento.FaturaRecibo:
-                case TiposDocumento.NotaCredito:
+                case TiposDocumento.NotaCrédito:
                 case TiposDocumento.Encomenda: return dl.TotalSemIvaGuardado - dl.TotalRetencao;
             }
             return 0;

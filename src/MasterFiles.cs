@@ -1,5 +1,6 @@
-using QuabeLor.Business.Produtos;
-using QuabeLor;
+using MicroIO.Business.Produtos;
+using MicroIO;
+using Regional = MicroIO.Regional;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
@@ -133,8 +134,8 @@ namespace SAFT
             RaiseNewLine(2, 3, Regional.Translator.Translate("A gerar tabelas"));
             // Replaces the list created in Init with one entry per VAT rate read from the
             // database.
-            _TaxTable = QuabeLor.Business.Taxes.IVA.IvaList.SelectAll(QuabeLor.Sige3.Business.Sige3AppBase.Database).ConvertAll(
-                delegate(QuabeLor.Business.Taxes.IVA.Iva iva)
+            _TaxTable = MicroIO.Business.Taxes.IVA.IvaList.SelectAll(MicroIO.Sige3.Business.Sige3AppBase.Database).ConvertAll(
+                delegate(MicroIO.Business.Taxes.IVA.Iva iva)
             {
                 return new TaxTableEntry(iva);
             });

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using MicroIO;
 using MicroIO.Business.Documentos;
-using MicroIO.Data;
 using MicroIO.Business.Documentos.Tipos;
 using System.Windows.Forms;
 using MicroIO.Forms;

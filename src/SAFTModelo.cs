@@ -6,8 +6,6 @@ using System.Xml;
 using System.Text;
 using MicroIO.Data.Sige3;
 using MicroIO.Business.Financeiro;
-using MicroIO.Business.DAL.Financeiro;
-using MicroIO.Business.DAL;
 using MicroIO.Business.Config;
 using System.Xml.Serialization;
 

@@ -1,5 +1,5 @@
-using QuabeLor.Forms;
-using QuabeLor.Sige3.Business;
+using MicroIO.Forms;
+using MicroIO.Sige3.Business;
 using System;
 
 namespace SAFT

@@ -1,5 +1,5 @@
-using QuabeLor.Business.Documentos;
-using QuabeLor.Types.Enums2;
+using MicroIO.Business.Documentos;
+using MicroIO.Types.Enums2;
 using System;
 using System.Collections.Generic;
 
@@ -112,7 +112,7 @@ namespace SAFT
                     }
                     if (n == d.refTipoDocumentoSerie && u + 1 != d.Num)
                     {
-                        QuabeLor.Forms.MsgBox.ShowError("Existem erros na sincronização dos documentos. Por favor contactar a equipa de suporte. Série: " + d.refTipoDocumentoSerie +
+                        MicroIO.Forms.MsgBox.ShowError("Existem erros na sincronização dos documentos. Por favor contactar a equipa de suporte. Série: " + d.refTipoDocumentoSerie +
                             "| numero documento do salto " + d.Num + "| ultimo numero certo " + u);
                         return false;
                     }

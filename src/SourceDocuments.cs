@@ -1,4 +1,4 @@
-using QuabeLor;
+using MicroIO;
 using System;
 
 namespace SAFT

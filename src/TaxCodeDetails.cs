@@ -1,4 +1,4 @@
-using QuabeLor.Business.Taxes.IVA;
+using MicroIO.Business.Taxes.IVA;
 
 namespace SAFT
 {

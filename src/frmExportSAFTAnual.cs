@@ -3,16 +3,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using QuabeLor;
-using QuabeLor.Regional;
-using QuabeLor.Forms;
-using QuabeLor.Forms.Containers;
-using QuabeLor.Forms.Common;
+using MicroIO;
+using MicroIO.Regional;
+using MicroIO.Forms;
+using MicroIO.Forms.Containers;
+using MicroIO.Forms.Common;
     
 
 namespace SAFT
 {
-    public class frmExportSAFTAnual : QuabeLor.Forms.FormMioBase
+    public class frmExportSAFTAnual : MicroIO.Forms.FormMioBase
     {
         private MioGroupBox mioGroupBox2;
         private MioBotao botOK;
@@ -20,8 +20,8 @@ namespace SAFT
         private MioLabel lbProgresso;
         private MioProgressBar prgbar;
         private MioLabel lbDetalhes;
-        private QuabeLor.Forms.NewForms.CommonControls.CNumericUpAndDownInt nudAno;
-        private QuabeLor.Forms.NewForms.CommonControls.CLabel cLabel1;
+        private MicroIO.Forms.NewForms.CommonControls.CNumericUpAndDownInt nudAno;
+        private MicroIO.Forms.NewForms.CommonControls.CLabel cLabel1;
         private System.ComponentModel.IContainer components = null;
 
         public frmExportSAFTAnual()
@@ -50,8 +50,8 @@ namespace SAFT
         // botoes
         void InitButtons()
         {
-            botOK.Icone = QuabeLor.Resources.Resources.GetIcon("icon_ok");
-            botCancel.Icone = QuabeLor.Resources.Resources.GetIcon("Cancel");      
+            botOK.Icone = MicroIO.Resources.Resources.GetIcon("icon_ok");
+            botCancel.Icone = MicroIO.Resources.Resources.GetIcon("Cancel");      
         }
 
         void Exporta(DateTime inicio, DateTime fim)
@@ -93,7 +93,7 @@ namespace SAFT
                 this.Cursor = System.Windows.Forms.Cursors.Default;
                 SAFT.OnNewLine -= new SAFT._OnNewLine(SAFT_OnNewLine);                
                 MsgBox.Go(MsgTipo.Critico, "Ocorreu um erro a gerar o ficheiro:\r\n" + e.Message, MsgBots.Ok);
-                QuabeLor.Applications.MioApplicationBase.Log(e);
+                MicroIO.Applications.MioApplicationBase.Log(e);
                 this.botOK.Enabled = true;
                 return;
             }
@@ -147,14 +147,14 @@ namespace SAFT
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.mioGroupBox2 = new QuabeLor.Forms.Containers.MioGroupBox();
-            this.botOK = new QuabeLor.Forms.Common.MioBotao();
-            this.botCancel = new QuabeLor.Forms.Common.MioBotao();
-            this.lbProgresso = new QuabeLor.Forms.Common.MioLabel();
-            this.prgbar = new QuabeLor.Forms.Common.MioProgressBar();
-            this.lbDetalhes = new QuabeLor.Forms.Common.MioLabel();
-            this.nudAno = new QuabeLor.Forms.NewForms.CommonControls.CNumericUpAndDownInt(this.components);
-            this.cLabel1 = new QuabeLor.Forms.NewForms.CommonControls.CLabel(this.components);
+            this.mioGroupBox2 = new MicroIO.Forms.Containers.MioGroupBox();
+            this.botOK = new MicroIO.Forms.Common.MioBotao();
+            this.botCancel = new MicroIO.Forms.Common.MioBotao();
+            this.lbProgresso = new MicroIO.Forms.Common.MioLabel();
+            this.prgbar = new MicroIO.Forms.Common.MioProgressBar();
+            this.lbDetalhes = new MicroIO.Forms.Common.MioLabel();
+            this.nudAno = new MicroIO.Forms.NewForms.CommonControls.CNumericUpAndDownInt(this.components);
+            this.cLabel1 = new MicroIO.Forms.NewForms.CommonControls.CLabel(this.components);
             this.mioGroupBox2.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nudAno)).BeginInit();
             this.SuspendLayout();
@@ -181,7 +181,7 @@ namespace SAFT
             this.botOK.DefaultButton = true;
             this.botOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.botOK.Enabled2 = true;
-            this.botOK.Formato = QuabeLor.Forms.Common.MioBotao.Formatos.Normal;
+            this.botOK.Formato = MicroIO.Forms.Common.MioBotao.Formatos.Normal;
             this.botOK.Hash = null;
             this.botOK.Icone = null;
             this.botOK.IconKey = null;
@@ -195,7 +195,7 @@ namespace SAFT
             this.botOK.TabIndex = 0;
             this.botOK.Text = "Confirmar";
             this.botOK.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
-            this.botOK.Tipo = QuabeLor.Forms.Common.MioBotao.Tipos.Normal;
+            this.botOK.Tipo = MicroIO.Forms.Common.MioBotao.Tipos.Normal;
             this.botOK.UseVisualStyleBackColor = true;
             // 
             // botCancel
@@ -207,7 +207,7 @@ namespace SAFT
             this.botCancel.DefaultButton = false;
             this.botCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.botCancel.Enabled2 = true;
-            this.botCancel.Formato = QuabeLor.Forms.Common.MioBotao.Formatos.Normal;
+            this.botCancel.Formato = MicroIO.Forms.Common.MioBotao.Formatos.Normal;
             this.botCancel.Hash = "Cancel";
             this.botCancel.Icone = null;
             this.botCancel.IconKey = null;
@@ -221,7 +221,7 @@ namespace SAFT
             this.botCancel.TabIndex = 1;
             this.botCancel.Text = "Cancelar";
             this.botCancel.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
-            this.botCancel.Tipo = QuabeLor.Forms.Common.MioBotao.Tipos.Rejeitar;
+            this.botCancel.Tipo = MicroIO.Forms.Common.MioBotao.Tipos.Rejeitar;
             this.botCancel.UseVisualStyleBackColor = true;
             // 
             // lbProgresso

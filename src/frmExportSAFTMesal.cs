@@ -4,14 +4,12 @@ using System.Windows.Forms;
 using System.Drawing;
 using MicroIO.Forms;
 using MicroIO.Forms.Common;
-using MicroIO.Funcoes;
 using MicroIO.Regional;
 using MicroIO.Resources;
 using MicroIO.Forms.Containers;
 using MicroIO;
 using MicroIO.Forms.NewForms.CommonControls;
 using MicroIO.Applications;
-using MicroIO.Forms.NewForms.Dialogs;
 
 namespace SAFT
 {

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using MicroIO.Business;
 using MicroIO.Data.Sige3;
 using MicroIO.Business.Financeiro;
-using MicroIO.Business.DAL;
 using MicroIO.Business.Config;
 
 namespace SAFT.Modelo {
