@@ -1,6 +1,7 @@
 // Stand-in of the host framework (MicroIO): the application base and its database, read from one
 // XML data file. Rows hold what the host stores; refs, types and prices are derived from them.
-// Every query reads the data afresh, as a database read does, and rows compare equal by ID.
+// Every query reads the data afresh, as a database read does; a row keeps the rows its refs
+// name once read. Rows compare equal by ID.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -129,6 +130,16 @@ namespace MicroIO.Data.Sige3
             foreach (T item in this)
                 setter(item, origem.Find(j => j.ID == chave(item)));
         }
+
+        /// <summary>
+        /// A list of kind L holding the rows read.
+        /// </summary>
+        protected static L De<L>(IEnumerable<T> linhas) where L : Lista<T>, new()
+        {
+            L l = new L();
+            l.AddRange(linhas);
+            return l;
+        }
     }
 }
 
@@ -165,9 +176,7 @@ namespace MicroIO.Sige3.ArtigosApoio
     {
         public static EstadoSincronizacaoList GetAll(MicroIO.Data.Sige3.BaseDados db)
         {
-            EstadoSincronizacaoList l = new EstadoSincronizacaoList();
-            l.AddRange(db.Ler().EstadosSincronizacao);
-            return l;
+            return De<EstadoSincronizacaoList>(db.Ler().EstadosSincronizacao);
         }
     }
 }
@@ -236,9 +245,7 @@ namespace MicroIO.Business.Config
     {
         public static CicloEstablecimentoList GetAll()
         {
-            CicloEstablecimentoList l = new CicloEstablecimentoList();
-            l.AddRange(Sige3AppBase.Database.Ler().CAEs);
-            return l;
+            return De<CicloEstablecimentoList>(Sige3AppBase.Database.Ler().CAEs);
         }
     }
 }
@@ -267,9 +274,7 @@ namespace MicroIO.Business.Documentos.Tipos
     {
         public static TipoDocumentoList GetAll()
         {
-            TipoDocumentoList l = new TipoDocumentoList();
-            l.AddRange(Sige3AppBase.Database.Ler().TiposDocumento);
-            return l;
+            return De<TipoDocumentoList>(Sige3AppBase.Database.Ler().TiposDocumento);
         }
     }
 
@@ -291,9 +296,7 @@ namespace MicroIO.Business.Documentos.Tipos
     {
         public static TipoDocumentoSerieList GetAll()
         {
-            TipoDocumentoSerieList l = new TipoDocumentoSerieList();
-            l.AddRange(Sige3AppBase.Database.Ler().Series);
-            return l;
+            return De<TipoDocumentoSerieList>(Sige3AppBase.Database.Ler().Series);
         }
     }
 }
@@ -318,6 +321,10 @@ namespace MicroIO.Business.Documentos
     public class Documento : MicroIO.Data.Sige3.Registo
     {
         private TipoDocumentoSerie serie;
+        private Utilizador utilizador;
+        private Terceiro terceiro;
+        private Posto posto;
+        private Documento origem;
 
         public int Num { get; set; }
         public DateTime Data { get; set; }
@@ -369,22 +376,22 @@ namespace MicroIO.Business.Documentos
 
         public Utilizador Utilizador
         {
-            get { return Ler().Utilizadores.Find(u => u.ID == refUtilizador); }
+            get { return utilizador ?? (utilizador = Ler().Utilizadores.Find(u => u.ID == refUtilizador)); }
         }
 
         public Terceiro Terceiro
         {
-            get { return Ler().Terceiros.Find(t => t.ID == refTerceiro); }
+            get { return terceiro ?? (terceiro = Ler().Terceiros.Find(t => t.ID == refTerceiro)); }
         }
 
         public Posto Posto
         {
-            get { return Ler().Postos.Find(p => p.ID == refPosto); }
+            get { return posto ?? (posto = Ler().Postos.Find(p => p.ID == refPosto)); }
         }
 
         public Documento DocumentoOrigem
         {
-            get { return Ler().Documentos.Find(d => d.ID == refDocumentoExtorno); }
+            get { return origem ?? (origem = Ler().Documentos.Find(d => d.ID == refDocumentoExtorno)); }
         }
 
         public string GetMoradaOnly() { return Morada; }
@@ -539,9 +546,7 @@ namespace MicroIO.Business.Taxes.IVA
     {
         public static IvaList SelectAll(MicroIO.Data.Sige3.BaseDados db)
         {
-            IvaList l = new IvaList();
-            l.AddRange(db.Ler().Ivas);
-            return l;
+            return De<IvaList>(db.Ler().Ivas);
         }
     }
 }
@@ -578,9 +583,7 @@ namespace MicroIO.Business.Produtos
     {
         public static ProdutoList SelectAll(MicroIO.Data.Sige3.BaseDados db)
         {
-            ProdutoList l = new ProdutoList();
-            l.AddRange(db.Ler().Produtos);
-            return l;
+            return De<ProdutoList>(db.Ler().Produtos);
         }
     }
 }
@@ -592,6 +595,8 @@ namespace MicroIO.Business.Utilizadores
     /// </summary>
     public class Utilizador : MicroIO.Data.Sige3.Registo
     {
+        private Turma turma;
+
         public string TelCasa { get; set; } = "";
         public string Email { get; set; } = "";
         public long refTurma { get; set; }
@@ -599,19 +604,21 @@ namespace MicroIO.Business.Utilizadores
 
         public Turma Turma
         {
-            get { return Ler().Turmas.Find(t => t.ID == refTurma); }
+            get { return turma ?? (turma = Ler().Turmas.Find(t => t.ID == refTurma)); }
         }
     }
 
     public class Terceiro : MicroIO.Data.Sige3.Registo
     {
+        private List<Utilizador> dependentes;
+
         public string Telefone { get; set; } = "";
         public string email { get; set; } = "";
 
         [XmlIgnore]
         public List<Utilizador> Dependentes
         {
-            get { return Ler().Utilizadores.FindAll(u => u.refTerceiro == ID); }
+            get { return dependentes ?? (dependentes = Ler().Utilizadores.FindAll(u => u.refTerceiro == ID)); }
         }
     }
 
