@@ -41,10 +41,6 @@ namespace SAFT
             Init();
         }
 
-        public SpecialRegime SpecialRegimes { get; set; } 
-        public string SourceID { get; set; } 
-        public string EACCode { get; set; }
-
         /// <summary>
         /// Builds the record from a document; line numbers restart at 1 per invoice and skip
         /// excluded line types, so they are consecutive.
@@ -273,6 +269,10 @@ namespace SAFT
             get { return _InvoiceType; }
             set { _InvoiceType = value; }
         }
+
+        public SpecialRegime SpecialRegimes { get; set; } 
+        public string SourceID { get; set; } 
+        public string EACCode { get; set; }
 
         
         public string SystemEntryDate

@@ -30,8 +30,6 @@ namespace SAFT
         
 		private string _TaxPointDate;
         
-        public References References { get; set; } 
-        
 		private string _Description;
         
 		private string _DebitAmount;
@@ -267,6 +265,7 @@ namespace SAFT
             set { _TaxPointDate = value; }
         }
 
+        public References References { get; set; } 
 
         
 		public string Description

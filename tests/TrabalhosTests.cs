@@ -44,6 +44,17 @@ namespace SAFT.Tests
                 new HashSet<string> { "ALM", "CAD", "PROP", "VAL" });
             Assert.Equal(new[] { "NOR", "RED", "ISE" }, Valores(saft.Descendants(Ns + "TaxTable").Single(), "TaxCode"));
             Assert.Equal(new[] { "23", "6", "0" }, Valores(saft.Descendants(Ns + "TaxTable").Single(), "TaxPercentage"));
+            // The 1.04_01 schema is a strict sequence.
+            XElement nc = Fatura(saft, "NC 2/1");
+            Assert.Equal(new[] { "InvoiceNo", "ATCUD", "DocumentStatus", "Hash", "HashControl", "Period", "InvoiceDate", "InvoiceType",
+                "SpecialRegimes", "SourceID", "EACCode", "SystemEntryDate", "CustomerID", "Line", "DocumentTotals" }, Nomes(nc));
+            Assert.Equal(new[] { "LineNumber", "ProductCode", "ProductDescription", "Quantity", "UnitOfMeasure", "UnitPrice", "TaxPointDate",
+                "References", "Description", "DebitAmount", "Tax", "SettlementAmount" }, Nomes(nc.Element(Ns + "Line")));
+        }
+
+        static string[] Nomes(XElement e)
+        {
+            return e.Elements().Select(x => x.Name.LocalName).Distinct().ToArray();
         }
 
         [Fact]
