@@ -54,7 +54,7 @@ namespace SAFT.Tests
 
         static string[] Nomes(XElement e)
         {
-            return e.Elements().Select(x => x.Name.LocalName).Distinct().ToArray();
+            return e.Elements().Select(x => x.Name.LocalName).ToArray();
         }
 
         [Fact]
