@@ -219,7 +219,7 @@ namespace SAFT
         }
         private static _OnNewLine _onNewLine;
 
-        private void AuditFile_OnNewLine(int line, int total, string details)
+        private static void AuditFile_OnNewLine(int line, int total, string details)
         {
             RaiseNewLine(line, total, details);
         }
@@ -249,8 +249,9 @@ namespace SAFT
             LoadData(inicio, Fim);
 
             _saftdesc = new AuditFile();
-            // Subscribes to a static event on every call, so calling this again on any instance
-            // adds another handler and progress is reported more than once.
+            // The event and its handler are static; the handler is removed before it is added, so
+            // calling this again on any instance reports progress once.
+            AuditFile.OnNewLine -= new AuditFile._OnNewLine(AuditFile_OnNewLine);
             AuditFile.OnNewLine += new AuditFile._OnNewLine(AuditFile_OnNewLine);
 
             bool s = _saftdesc.Gerar(inicio, Fim, _Simplificado);
@@ -261,16 +262,17 @@ namespace SAFT
 
             if (System.IO.File.Exists(file))
                 System.IO.File.Delete(file);
-            System.IO.Stream stream = System.IO.File.OpenWrite(file);
-            
-            System.Windows.Forms.Application.DoEvents();
+            using (System.IO.Stream stream = System.IO.File.OpenWrite(file))
+            {
+                System.Windows.Forms.Application.DoEvents();
 
-            System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(stream, Encoding.GetEncoding(1252));
-            writer.Formatting = System.Xml.Formatting.Indented;
+                System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(stream, Encoding.GetEncoding(1252));
+                writer.Formatting = System.Xml.Formatting.Indented;
 
-            x.Serialize(writer, _saftdesc);
-            writer.Close();
-            stream.Close();
+                x.Serialize(writer, _saftdesc);
+                writer.Close();
+                stream.Close();
+            }
 
             return true;
         }
@@ -284,6 +286,7 @@ namespace SAFT
             // uses IndexOf, so it depends on TipoDocumentoSerie equality.
             _Documentos.RemoveAll(delegate(Documento p) { return lista.IndexOf(p.Serie) == -1; });
             _saftdesc = new AuditFile();
+            AuditFile.OnNewLine -= new AuditFile._OnNewLine(AuditFile_OnNewLine);
             AuditFile.OnNewLine += new AuditFile._OnNewLine(AuditFile_OnNewLine);
 
             bool s = _saftdesc.Gerar(inicio, Fim, _Simplificado);
@@ -294,16 +297,17 @@ namespace SAFT
 
             if (System.IO.File.Exists(file))
                 System.IO.File.Delete(file);
-            System.IO.Stream stream = System.IO.File.OpenWrite(file);
-            
-            System.Windows.Forms.Application.DoEvents();
+            using (System.IO.Stream stream = System.IO.File.OpenWrite(file))
+            {
+                System.Windows.Forms.Application.DoEvents();
 
-            System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(stream, Encoding.GetEncoding(1252));
-            writer.Formatting = System.Xml.Formatting.Indented;
+                System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(stream, Encoding.GetEncoding(1252));
+                writer.Formatting = System.Xml.Formatting.Indented;
 
-            x.Serialize(writer, _saftdesc);
-            writer.Close();
-            stream.Close();
+                x.Serialize(writer, _saftdesc);
+                writer.Close();
+                stream.Close();
+            }
 
             return true;
         }

@@ -414,17 +414,17 @@ namespace SAFT
                 _onNewLine(line, total, details);
         }
 
-        private void Header_OnNewLine(int line, int total, string details)
+        private static void Header_OnNewLine(int line, int total, string details)
         {
             RaiseNewLine(line, total, details);
         }
 
-        private void MasterFiles_OnNewLine(int line, int total, string details)
+        private static void MasterFiles_OnNewLine(int line, int total, string details)
         {
             RaiseNewLine(line, total, details);
         }
 
-        private void SourceDocuments_OnNewLine(int line, int total, string details)
+        private static void SourceDocuments_OnNewLine(int line, int total, string details)
         {
             RaiseNewLine(line, total, details);
         }
@@ -441,11 +441,15 @@ namespace SAFT
         private void Init()
         {
             _header = new Header();
-            // These are static events, so each new AuditFile adds another handler.
+            // These are static events and the handlers are static; each is removed before it is
+            // added, so a new AuditFile adds no second handler.
+            Header.OnNewLine -= new Header._OnNewLine(Header_OnNewLine);
             Header.OnNewLine += new Header._OnNewLine(Header_OnNewLine);
             _masterFiles = new MasterFiles();
+            MasterFiles.OnNewLine -= new MasterFiles._OnNewLine(MasterFiles_OnNewLine);
             MasterFiles.OnNewLine += new MasterFiles._OnNewLine(MasterFiles_OnNewLine);
             _sourcedocuments = new SourceDocuments();
+            SourceDocuments.OnNewLine -= new SourceDocuments._OnNewLine(SourceDocuments_OnNewLine);
             SourceDocuments.OnNewLine += new SourceDocuments._OnNewLine(SourceDocuments_OnNewLine);
         }
 

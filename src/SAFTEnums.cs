@@ -30,7 +30,7 @@ namespace SAFT
                     return "F";
 
                 case TaxAccountingBasis.Integrado:
-                    return  "Integrado Contabilidade-Facturação";
+                    return "I";
             }
 
             return "";

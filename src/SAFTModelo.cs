@@ -20,17 +20,20 @@ namespace SAFT {
 		public bool GerarFile(string caminho,IRSList dl,string servicofinancas,string NIFTOC, long ano, string tipodeclaracao)  {
 			_Modelo46 = new Modelo.Modelo46();
 			bool b = _Modelo46.Gerar(dl,servicofinancas,NIFTOC, ano,tipodeclaracao);
+			if(!b)
+				return false;
 			XmlSerializer s = new XmlSerializer(typeof(global::SAFT.Modelo.Modelo46));
 			if(File.Exists(caminho))
 				File.Delete(caminho);
-			Stream f = File.OpenWrite(caminho);
-			// The writer is closed before the stream so that buffered output is flushed. An
-			// exception during serialization leaves both open.
-			XmlTextWriter w = new XmlTextWriter(f,Encoding.GetEncoding("ISO-8859-1"));
-			w.Formatting = Formatting.Indented;
-			s.Serialize(w,_Modelo46);
-			w.Close();
-			f.Close();
+			using(Stream f = File.OpenWrite(caminho)) {
+				// The writer is closed before the stream so that buffered output is flushed. An
+				// exception during serialization still closes the stream.
+				XmlTextWriter w = new XmlTextWriter(f,Encoding.GetEncoding("ISO-8859-1"));
+				w.Formatting = Formatting.Indented;
+				s.Serialize(w,_Modelo46);
+				w.Close();
+				f.Close();
+			}
 			return true;
 		}
     }

@@ -32,13 +32,10 @@ namespace SAFT
         {
             Init();
         }
-        /// <summary>
-        /// This constructor does not call Init, so Invoice is null and GerarFile would fail on its
-        /// first Add.
-        /// </summary>
         public SalesInvoices(AuditFile parent)
         {
             Parent = parent;
+            Init();
         }
         private void Init()
         {

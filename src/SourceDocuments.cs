@@ -25,7 +25,7 @@ namespace SAFT
             System.Windows.Forms.Application.DoEvents();
         }
         #region sub: SalesInvoices_OnNewLine
-        private void SalesInvoices_OnNewLine(int line, int total, string details)
+        private static void SalesInvoices_OnNewLine(int line, int total, string details)
         {
             RaiseNewLine(line, total, details);
         }
@@ -41,8 +41,9 @@ namespace SAFT
         private void Init()
         {
             _SalesInvoices = new SalesInvoices();
-            // The SalesInvoices event is static, so each new instance adds another handler and no
-            // one ever removes it; repeated construction causes duplicate progress reports.
+            // The SalesInvoices event and its handler are static; removing the handler before adding
+            // it keeps one handler however many instances are built.
+            global::SAFT.SalesInvoices.OnNewLine -= new global::SAFT.SalesInvoices._OnNewLine(SalesInvoices_OnNewLine);
             global::SAFT.SalesInvoices.OnNewLine += new global::SAFT.SalesInvoices._OnNewLine(SalesInvoices_OnNewLine);
         }
 

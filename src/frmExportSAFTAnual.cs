@@ -59,16 +59,22 @@ namespace SAFT
             String file = "";
             String folder = "";
 
-            // If the folder dialog is cancelled, the method returns early and botOK stays
-            // disabled.
+            // If the folder dialog is cancelled, the method returns early and the dialog closes
+            // with Cancel.
             this.botOK.Enabled = false;
-            FolderBrowserDialog FolderPicker = new FolderBrowserDialog();
-            FolderPicker.Description = Translator.Translate("Pasta destino para o ficheiro SAFT");
-            if (FolderPicker.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (FolderBrowserDialog FolderPicker = new FolderBrowserDialog())
             {
-                folder = FolderPicker.SelectedPath;
+                FolderPicker.Description = Translator.Translate("Pasta destino para o ficheiro SAFT");
+                if (FolderPicker.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    folder = FolderPicker.SelectedPath;
+                }
+                else
+                {
+                    this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                    return;
+                }
             }
-            else return;
             
             // The file name takes the form "SAFT de20240101a20241231.xml".
             file = folder + "\\SAFT de" + inicio.ToString("yyyyMMdd") + "a" + fim.ToString("yyyyMMdd") + ".xml";  
@@ -83,10 +89,13 @@ namespace SAFT
             lbDetalhes.Visible = true;
             try
             {
-                // If GerarFile returns false, this return skips removing the handler, resetting
-                // the cursor and re-enabling the button.
                 if (!x.GerarFile(file, inicio, fim))
+                {
+                    this.Cursor = System.Windows.Forms.Cursors.Default;
+                    SAFT.OnNewLine -= new SAFT._OnNewLine(SAFT_OnNewLine);
+                    this.botOK.Enabled = true;
                     return;
+                }
             }
             catch (Exception e)
             {                
@@ -121,8 +130,8 @@ namespace SAFT
 
         public static void Run()
         {
-            frmExportSAFTAnual frm = new frmExportSAFTAnual();
-            frm.ShowDialog();
+            using (frmExportSAFTAnual frm = new frmExportSAFTAnual())
+                frm.ShowDialog();
         }
 
         /// <summary> 

@@ -42,12 +42,14 @@ namespace SAFT {
 			string caminho = "";
 			string sdir = "";
 			botOK.Enabled = false;
-			System.Windows.Forms.FolderBrowserDialog f = new System.Windows.Forms.FolderBrowserDialog();
-			f.Description = MicroIO.Regional.Translator.Translate("Pasta destino para o ficheiro SAFT");
-			if(f.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-				sdir = f.SelectedPath;
-			} else {
-				return;
+			using(System.Windows.Forms.FolderBrowserDialog f = new System.Windows.Forms.FolderBrowserDialog()) {
+				f.Description = MicroIO.Regional.Translator.Translate("Pasta destino para o ficheiro SAFT");
+				if(f.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
+					sdir = f.SelectedPath;
+				} else {
+					DialogResult = System.Windows.Forms.DialogResult.Cancel;
+					return;
+				}
 			}
 			caminho = sdir + @"\SAFT de"+inicio.ToString("yyyyMMdd")+ "a" + fim.ToString("yyyyMMdd") +".xml";
 			SAFT s = new SAFT();
@@ -59,6 +61,9 @@ namespace SAFT {
 			lbDetalhes.Visible = true;
 			try {
 				if(!s.GerarFile(caminho,inicio,fim)) {
+					Cursor = Cursors.Default;
+					SAFT.OnNewLine -= new SAFT._OnNewLine(SAFT_OnNewLine);
+					botOK.Enabled = true;
 					return;
 				}
 			} catch(Exception exc) {
@@ -84,8 +89,8 @@ namespace SAFT {
 			MicroIO.Forms.MsgBox.ShowError(err);
 		}
 		public static void Run() {
-			frmExportSAFTEntreDatas f = new frmExportSAFTEntreDatas();
-			f.ShowDialog();
+			using(frmExportSAFTEntreDatas f = new frmExportSAFTEntreDatas())
+				f.ShowDialog();
 		}
 		/// <summary>
 		/// Limpar os recursos que estão sendo usados.

@@ -88,13 +88,19 @@ namespace SAFT
 			string path = "";
 			botOK.Enabled = false;
 
-			FolderBrowserDialog d = new FolderBrowserDialog();
-			d.Description = "Pasta destino para o ficheiro SAFT".Translate();
-			if (d.ShowDialog() == DialogResult.OK)
+			using (FolderBrowserDialog d = new FolderBrowserDialog())
 			{
-				path = d.SelectedPath;
+				d.Description = "Pasta destino para o ficheiro SAFT".Translate();
+				if (d.ShowDialog() == DialogResult.OK)
+				{
+					path = d.SelectedPath;
+				}
+				else
+				{
+					DialogResult = DialogResult.Cancel;
+					return;
+				}
 			}
-			else return;
 
 			// Example name: "SAFT de20240201a20240229.xml" inside the chosen folder.
 			strfilename = path + @"\SAFT de" +inicio.ToString("yyyyMMdd") +"a"+ fim.ToString("yyyyMMdd") + ".xml";
@@ -113,6 +119,9 @@ namespace SAFT
 			{
 				if (!saft.GerarFile(strfilename, inicio,fim))
 				{
+					this.Cursor = Cursors.Default;
+					SAFT.OnNewLine -= new SAFT._OnNewLine(SAFT_OnNewLine);
+					botOK.Enabled = true;
 					return;
 				}
 
@@ -158,8 +167,8 @@ namespace SAFT
 
 		public static void Run()
 		{
-			frmExportSAFTMesal f = new frmExportSAFTMesal();
-			f.ShowDialog();
+			using (frmExportSAFTMesal f = new frmExportSAFTMesal())
+				f.ShowDialog();
 		}
 
 		private void botOK_Click_1(object sender, EventArgs e)

@@ -31,6 +31,11 @@ namespace SAFT.Tests
             Assert.Equal("4", Valores(saft, "NumberOfEntries").Single());
             Assert.Equal("20.00", Valores(saft, "TotalCredit").Single());
             Assert.Equal("3.96", Valores(saft, "TotalDebit").Single());
+
+            // Built for its AuditFile, the sales part gathers the same documents.
+            SalesInvoices vendas = new SalesInvoices(new AuditFile());
+            Assert.True(vendas.GerarFile(Novembro, Novembro.AddMonths(1).AddDays(-1)));
+            Assert.Equal("4", vendas.NumberOfEntries);
         }
 
         [Fact]
@@ -39,6 +44,9 @@ namespace SAFT.Tests
             XDocument saft = ExportarAno(Amostra());
 
             Assert.Equal(new[] { "2026-01-01", "2026-12-31" }, new[] { Valores(saft, "StartDate")[0], Valores(saft, "EndDate")[0] });
+            // Each accounting basis is written as its one-letter code.
+            Assert.Equal(new[] { "F", "I" }, new[] { Valores(saft, "TaxAccountingBasis").Single(),
+                SAFTEnums.GetEnumTaxAccountingBasis(SAFTEnums.TaxAccountingBasis.Integrado) });
             Assert.Equal(new[] { "FS 1/1", "FS 1/2", "FS 1/3", "NC 2/1", "ND 3/1" }, Valores(saft, "InvoiceNo"));
             Assert.Subset(new HashSet<string>(Valores(saft.Descendants(Ns + "Product").First().Parent, "ProductCode")),
                 new HashSet<string> { "ALM", "CAD", "PROP", "VAL" });
