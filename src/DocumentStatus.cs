@@ -12,11 +12,6 @@ using MicroIO.Business;
 
 namespace SAFT
 {
-	public partial class frmExportSAFTEntreDatas : MicroIO.Forms.FormMioBase
-	{
-		private void mioLabel1_Click(object sender, EventArgs e) {
-		}
-	}
 	#region Classes auxiliares geração do SAFT
 	/// <summary>
 	/// Builds the per-document status block. The doc passed in must be non-null, since its fields
