@@ -81,15 +81,13 @@ namespace SAFT
         #endregion
 
         /// <summary>
-        /// The dates are copied but never used; the documents come only from SAFT.Documentos.
+        /// The dates are not used; the documents come only from SAFT.Documentos.
         /// </summary>
         public bool GerarFile(DateTime inicio, DateTime fim)
         {
             int i = 0;
             decimal credito = 0;
             decimal debito = 0;
-            DateTime inic = inicio;
-            DateTime fi = fim;
             RaiseNewLine(0, SAFT.Documentos.Count, "A gerar documentos");
             long n = 0;
             int u = 0;
