@@ -184,7 +184,7 @@ namespace SAFT
         /// (code 31 or below) are stripped, scanning from the end so that removing one does not
         /// shift indexes still to be checked.
         /// </summary>
-        public static string ValueOrDesconecido(string value)
+        public static string ValueOrDesconhecido(string value)
         {
             if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(value.Trim()))
                 return "Desconhecido";

@@ -191,8 +191,8 @@ namespace SAFT
             _CompanyName = t.Nome;
 
             _BillingAddress = new BillingAddress();
-            _BillingAddress.AddressDetail = SAFT.ValueOrDesconecido(t.Morada);
-            _BillingAddress.City = SAFT.ValueOrDesconecido(t.Localidade);
+            _BillingAddress.AddressDetail = SAFT.ValueOrDesconhecido(t.Morada);
+            _BillingAddress.City = SAFT.ValueOrDesconhecido(t.Localidade);
             _BillingAddress.Country = "PT";
 
             // For this kind of client the postcode is 4 digits plus a separate extension, e.g.
@@ -240,10 +240,10 @@ namespace SAFT
                 }
             }
 
-            _Telefone = SAFT.ValueOrDesconecido(t.TelCasa);
+            _Telefone = SAFT.ValueOrDesconhecido(t.TelCasa);
             // Always "Desconhecido" because an empty string is passed.
-            _Fax = SAFT.ValueOrDesconecido("");
-            _Email = SAFT.ValueOrDesconecido(t.Email);
+            _Fax = SAFT.ValueOrDesconhecido("");
+            _Email = SAFT.ValueOrDesconhecido(t.Email);
             _AccountID = "Desconhecido";
             _SelfBillingIndicator = 0;
         }
